@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NoAdsBtn : MonoBehaviour
+{
+    void Start()
+    {
+         
+    }
+}
