@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelSpecific : MonoBehaviour
+{
+    public bool isLevel;
+    public GameObject[] playerObjs;
+}
