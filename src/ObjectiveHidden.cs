@@ -29,6 +29,12 @@ public class ObjectiveHidden : MonoBehaviour
         if (!triggered && Vector2.Distance(gameManagerScr.playerObj.transform.position, transform.position) < triggerDist)
         {
             triggered = true;
+            gameManagerScr.loneSurvivorCount++;
+            gameManagerScr.UpdateLoneSurvivorText();
+            if (gameManagerScr.loneSurvivorCount >= gameManagerScr.loneSurvivorMax)
+            {
+                gameManagerScr.loneSurvivorCollected = true;
+            }
             if (disableControls)
             {
                 gameManagerScr.SetControls(false);

@@ -21,8 +21,8 @@ public static class Rigidbody2DExt
             dir.Normalize();
         }
 
-        // Lerp clamps t to 0..1, so a body 0.25 units away gets 75% of explosionForce, and one 1
-        // unit or more away gets none.
-        rb.AddForce(Mathf.Lerp(0.0f, explosionForce, (1.0f - wearoff)) * dir, mode);
+        // Lerp clamps t to 0..1, so a body a quarter of explosionRadius away gets 75% of
+        // explosionForce, and one at explosionRadius or beyond gets none.
+        rb.AddForce(Mathf.Lerp(0.0f, explosionForce, (1.0f - wearoff / explosionRadius)) * dir, mode);
     }
 }

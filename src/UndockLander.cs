@@ -21,7 +21,7 @@ public class UndockLander : MonoBehaviour
     {
         yield return new WaitForSeconds(1.0f);
 
-        carrierObj.SendMessage("OpenDoors");
+        carrierObj.SendMessage("OperateDoor", true);
 
         if (nextObj)
         {
