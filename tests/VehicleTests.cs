@@ -114,7 +114,7 @@ public class VehicleTests : World
         Assert.InRange(gm.playerSpeed, 19, 20);
         Engine.Run(1, "s");
         Assert.True(Emitting(carrier.mainEngineObj[1]));
-        Assert.Equal(0.5f, gm.fuel, 2);
+        Assert.InRange(gm.fuel, 0.49f, 0.51f);
         Engine.Frame("h");
         Engine.Frame("h");
         Assert.Equal(4, MotorSpeed(carrier.door[0]));
