@@ -125,7 +125,7 @@ namespace UnityEngine
             foreach (BoxCollider2D box in Boxes().Where(b => (layerMask & (1 << b.gameObject.layer)) != 0))
             {
                 box.Bounds(out Vector2 min, out Vector2 max);
-                if (origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y)
+                if (origin.x > min.x && origin.x < max.x && origin.y > min.y && origin.y < max.y)
                 {
                     continue;
                 }
@@ -162,8 +162,8 @@ namespace UnityEngine
             BoxCollider2D[] ground = Boxes().Where(b => b.GetComponent<Rigidbody2D>() == null).ToArray();
             foreach (Rigidbody2D rb in Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Rigidbody2D>()).ToArray())
             {
-                Joint2D joint = rb.GetComponent<Joint2D>();
-                if (joint != null && joint.enabled)
+                Joint2D joint = rb.gameObject.components.OfType<Joint2D>().FirstOrDefault(j => j.enabled && !j.destroyed);
+                if (joint != null)
                 {
                     rb.velocity = Vector2.zero;
                     rb.angularVelocity = 0;
@@ -189,7 +189,7 @@ namespace UnityEngine
                 Vector3 before = rb.transform.position;
                 rb.transform.position = before + (Vector3)(rb.velocity * dt);
                 rb.transform.rotation = Quaternion.Euler(0, 0, rb.angularVelocity * dt) * rb.transform.rotation;
-                if (joint == null || !joint.enabled)
+                if (joint == null)
                 {
                     Land(rb, before, ground);
                 }
