@@ -24,7 +24,7 @@ public static class Scenes
         {
             Intro();
         }
-        else if (name.Length == 7 && name.StartsWith("Lvl") && "EGI".Contains(name[3]) && name.Substring(4, 1) == "0" && name.EndsWith("0"))
+        else if (name.Length == 7 && name.StartsWith("Lvl") && "EGI".Contains(name[3]) && name[4] == '0' && name[6] == '0')
         {
             Level();
         }
