@@ -233,15 +233,21 @@ namespace UnityEngine
             }
         }
 
+        /// Awake runs once, when the behaviour's object is first active.
+        static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy)
+            {
+                mb.awoken = true;
+                Call(mb, "Awake");
+            }
+        }
+
         static void AwakePending()
         {
             foreach (MonoBehaviour mb in Behaviours())
             {
-                if (!mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy)
-                {
-                    mb.awoken = true;
-                    Call(mb, "Awake");
-                }
+                Wake(mb);
             }
         }
 
@@ -256,11 +262,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray())
                 {
-                    if (!mb.awoken && g.activeInHierarchy)
-                    {
-                        mb.awoken = true;
-                        Call(mb, "Awake");
-                    }
+                    Wake(mb);
                 }
             }
         }

@@ -79,13 +79,11 @@ namespace UnityEngine
     {
     }
 
+    /// No request is ever sent, so the fields go nowhere.
     public class WWWForm
     {
-        internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
-
         public void AddField(string fieldName, string value)
         {
-            fields[fieldName] = value;
         }
     }
 
