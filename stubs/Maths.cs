@@ -219,24 +219,29 @@ namespace UnityEngine
             return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
         }
 
-        /// A critically damped spring towards target that takes about smoothTime to get there.
+        /// A critically damped spring towards target, stepped by Time.deltaTime: its exact solution
+        /// with a rate of 2 / smoothTime, so most of the way is gone in about smoothTime. The value
+        /// stops at target rather than pass it.
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
-            float dt = Time.deltaTime;
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * dt;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target;
-            float temp = (currentVelocity + omega * change) * dt;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if ((target - current > 0) == (output > target))
+            if (smoothTime <= 0)
             {
-                output = target;
                 currentVelocity = 0;
+                return target;
             }
-            return output;
+            double rate = 2.0 / smoothTime;
+            double t = Time.deltaTime;
+            double offset = current - target;
+            double push = currentVelocity + rate * offset;
+            double decay = Math.Exp(-rate * t);
+            double next = (offset + push * t) * decay;
+            if (next * offset <= 0)
+            {
+                currentVelocity = 0;
+                return target;
+            }
+            currentVelocity = (float)((currentVelocity - rate * push * t) * decay);
+            return target + (float)next;
         }
     }
 

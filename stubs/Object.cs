@@ -207,9 +207,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
             {
-                if (!components.Any(c => r.m_Type0.IsInstanceOfType(c)))
+                if (!components.Any(c => r.requiredType.IsInstanceOfType(c)))
                 {
-                    AddComponent(r.m_Type0);
+                    AddComponent(r.requiredType);
                 }
             }
             Component component = (Component)Activator.CreateInstance(type);
@@ -380,11 +380,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public Type m_Type0;
+        public Type requiredType;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
+            requiredType = requiredComponent;
         }
     }
 
