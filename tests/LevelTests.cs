@@ -29,7 +29,9 @@ public class LevelTests : World
         Restart();
         Build("LvlG020");
         GameObject.Find("LevelSpecific").GetComponent<LevelSpecific>().isLevel = false;
+        GameObject.Find("ShowUI").SetActive(false);
         Engine.Frame();
+        Assert.Null(GameObject.Find("StartLevel"));
         Assert.True(Manager.controlsActive);
         Assert.True(Manager.uiManagerObj.activeSelf);
         Assert.Equal(new Vector2(0, -3), Physics2D.gravity);
@@ -155,7 +157,7 @@ public class LevelTests : World
         Assert.False(gm.lhsBtn);
         Assert.True(gm.cameraObj.GetComponent<CameraScript>().smoothTime < 0.1f);
         Engine.Run(0.5f, "d");
-        Assert.Equal(0, gm.playerObjs[0].transform.position.y, 2);
+        Assert.Equal(0, gm.playerObjs[0].transform.rotation.eulerAngles.z, 2);
         Assert.Equal(100, buggy.wheelObj[0].GetComponent<HingeJoint2D>().motor.motorSpeed);
         Engine.Frame("c");
         Assert.Equal("Lander", gm.playerObj.name);
@@ -242,6 +244,15 @@ public class LevelTests : World
         gm = Level();
         gm.playerObj.transform.position = new Vector3(0, 800, 0);
         Engine.Frame();
+        Assert.False(gm.controlsActive);
+        Engine.Run(4.1f);
+        Assert.True(gm.gameFailedObj.activeSelf);
+
+        Restart();
+        gm = Level();
+        gm.playerObj.SendMessage("DamageReceiver", "mainEngine");
+        Engine.Run(4.1f);
+        Assert.True(gm.wrecked);
         Assert.False(gm.controlsActive);
         Engine.Run(4.1f);
         Assert.True(gm.gameFailedObj.activeSelf);

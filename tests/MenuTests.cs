@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -155,6 +154,7 @@ public class MenuTests : World
         Assert.Contains("buy ganymede btn press", log);
         Assert.Contains("buy io btn press", log);
         Assert.Contains("buy sandbox btn press", log);
+        Engine.Run(2.1f);
         Assert.Equal("Menu", Scene);
     }
 }

@@ -64,12 +64,22 @@ public class ObjectiveTests : World
     [Fact]
     public void FindingTheLoneSurvivorCountsItAndPassesTheHiddenMark()
     {
-        GameManager gm = Level();
+        Build("LvlE010");
+        GameObject second = Obj("LoneSurvivor2", null, true, 0, 25);
+        second.tag = "LoneSurvivor";
+        ObjectiveHidden hidden = second.AddComponent<ObjectiveHidden>();
+        hidden.disableControls = false;
+        hidden.nextObj = Obj("SecondSurvivorFound", null, false);
+        Engine.Frame();
+        Engine.Run(1.6f);
+        GameManager gm = Manager;
         Engine.Run(2.5f, "s");
-        Assert.Equal("1/1", gm.loneSurvivorTextObj.GetComponent<Text>().text);
-        Assert.True(gm.loneSurvivorCollected);
+        Assert.Equal("1/2", gm.loneSurvivorTextObj.GetComponent<Text>().text);
+        Assert.False(gm.loneSurvivorCollected);
         Assert.True(gm.controlsActive);
-        Engine.Run(1.1f);
+        Engine.Run(1.1f, "s");
+        Assert.Equal("2/2", gm.loneSurvivorTextObj.GetComponent<Text>().text);
+        Assert.True(gm.loneSurvivorCollected);
         Assert.NotNull(GameObject.Find("SurvivorFound"));
         Assert.Null(GameObject.Find("LoneSurvivor"));
         gm.gameCompleteObj.SetActive(true);
