@@ -80,7 +80,7 @@ public class Buggy : MonoBehaviour
             fuel = 0;
         }
 
-        if (wrecked && (Time.time > wreckedTimer)) {
+        if (wrecked && (Time.time > wreckedTimer) && !demo) {
             gameManagerScr.wrecked = true;
         }
     }

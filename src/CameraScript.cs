@@ -102,16 +102,17 @@ public class CameraScript : MonoBehaviour
     }
 
     IEnumerator Quake() {
-        float quakePercent = quakeAmt / (quakeTime / quakeStep);
+        float amt = quakeAmt;
+        float quakePercent = amt / (quakeTime / quakeStep);
         
         for (int i = 0; i < quakeTime / quakeStep; i++) {
-            shake = new Vector3(Random.Range(-quakeAmt, quakeAmt), Random.Range(-quakeAmt, quakeAmt), 0);
-            quakeAmt -= quakePercent;
+            shake = new Vector3(Random.Range(-amt, amt), Random.Range(-amt, amt), 0);
+            amt -= quakePercent;
 
             yield return new WaitForSeconds(quakeStep);
         }
 
-        
+        shake = Vector3.zero;
     }
 
     public void SmoothTrigger() {

@@ -98,7 +98,7 @@ public class Carrier : MonoBehaviour
         {
             mainEnginePS[a] = mainEngineObj[a].GetComponent<ParticleSystem>();
         }
-        mainEngineRB = lhsBodyObj.GetComponent<Rigidbody2D>();
+        mainEngineRB = GetComponent<Rigidbody2D>();
 
         lhsEngineScatterPS = new ParticleSystem[lhsEngineScatterObj.transform.childCount];
         for (int a = 0; a < lhsEngineScatterObj.transform.childCount; a++)

@@ -206,7 +206,7 @@ public class GameComplete : MonoBehaviour
             stars3Obj.SetActive(true);
             stars = 3;
         }
-        else if (((GameData.checkpointUsed == false) && (gameManagerScr.damaged == false)) || (gameManagerScr.loneSurvivorCollected == true))
+        else if ((GameData.checkpointUsed == false) && ((gameManagerScr.damaged == false) || (gameManagerScr.loneSurvivorCollected == true)))
         {
             stars2Obj.SetActive(true);
             stars = 2;

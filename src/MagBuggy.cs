@@ -132,7 +132,7 @@ public class MagBuggy : MonoBehaviour
             fuel = 0;
         }
 
-        if (wrecked)
+        if (wrecked && !demo)
         {
             if (Time.time > wreckedTimer)
             {

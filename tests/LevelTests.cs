@@ -292,7 +292,7 @@ public class LevelTests : World
     public void LevelCompleteGivesStarsByItsRulesAndOpensTheNextLevel()
     {
         var cases = new[] { (false, false, true, 3, "RestartPass HiddenPass NoDamagePass Stars3"), (false, false, false, 2, "RestartPass Hidden NoDamagePass Stars2"),
-            (true, false, true, 2, "Restart Hidden NoDamage Stars2"), (false, true, false, 1, "RestartPass Hidden NoDamage Stars1"), (true, true, false, 0, "Restart Hidden NoDamage") };
+            (false, true, true, 2, "RestartPass HiddenPass NoDamage Stars2"), (false, true, false, 1, "RestartPass Hidden NoDamage Stars1"), (true, false, true, 0, "Restart Hidden NoDamage") };
         foreach (var (used, damaged, found, stars, shown) in cases)
         {
             Restart();
@@ -368,6 +368,10 @@ public class LevelTests : World
         camera.Quake(1);
         Engine.Run(0.05f);
         Assert.NotEqual(20, camera.transform.position.x, 3);
+        Engine.Run(1.1f);
+        camera.Quake(1);
+        Engine.Run(0.05f);
+        Assert.NotEqual(20, camera.transform.position.x, 2);
         camera.fogBtn();
         camera.snowBtn();
         camera.NoiseBtn();

@@ -40,6 +40,12 @@ public class MachineryTests : World
         Assert.False(prop.disableObj[0].activeSelf);
         Engine.Frame();
         Assert.Equal(5, rock.velocity.x, 3);
+        Prop post = Obj("Post").AddComponent<Prop>();
+        post.explosionObj = Obj("PostBoom", null, false);
+        post.disableObj = new[] { Obj("Lamp", post.gameObject) };
+        post.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = Obj("Ground") });
+        post.SendMessage("OnJointBreak2D", joint);
+        Assert.False(post.disableObj[0].activeSelf);
     }
 
     [Fact]

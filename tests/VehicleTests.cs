@@ -114,6 +114,7 @@ public class VehicleTests : World
         Assert.InRange(gm.playerSpeed, 19, 20);
         Engine.Run(1, "s");
         Assert.True(Emitting(carrier.mainEngineObj[1]));
+        Assert.InRange(carrier.GetComponent<Rigidbody2D>().velocity.x, 29, 31);
         Assert.InRange(gm.fuel, 0.49f, 0.51f);
         Engine.Frame("h");
         Engine.Frame("h");
@@ -195,6 +196,15 @@ public class VehicleTests : World
         Assert.False(gm.wrecked);
         Engine.Run(3.5f);
         Assert.True(gm.wrecked);
+
+        Restart();
+        gm = Level();
+        Buggy demo = Rig<Buggy>("DemoBuggy");
+        demo.demo = true;
+        Engine.Frame();
+        demo.DamageReceiver("tank");
+        Engine.Run(4.1f);
+        Assert.False(gm.wrecked);
     }
 
     [Fact]
