@@ -190,9 +190,9 @@ public class CargoBuggy : MonoBehaviour
             doorState = "close";
             
             if (door[0].GetComponent<HingeJoint2D>() || door[1].GetComponent<HingeJoint2D>()) {
-                doorOpenSFXObj.SetActive(false);
+                doorCloseSFXObj.SetActive(false);
                 if (sound) {
-                    doorOpenSFXObj.SetActive(true);
+                    doorCloseSFXObj.SetActive(true);
                 }
             }
             

@@ -200,12 +200,12 @@ public class Carrier : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyDown("n"))
+        if (active && landerObj != null && Input.GetKeyDown("n"))
         {
             OperateClamps("clamp");
         }   
 
-        if (Input.GetKeyDown("m"))
+        if (active && landerObj != null && Input.GetKeyDown("m"))
         {
             OperateClamps("unclamp");
         }   
@@ -492,10 +492,10 @@ public class Carrier : MonoBehaviour
 
             if (door[0].GetComponent<SliderJoint2D>() || door[1].GetComponent<SliderJoint2D>())
             {
-                doorOpenSFXObj.SetActive(false);
+                doorCloseSFXObj.SetActive(false);
                 if (sound)
                 {
-                    doorOpenSFXObj.SetActive(true);
+                    doorCloseSFXObj.SetActive(true);
                 }
             }
             if (door[0].GetComponent<SliderJoint2D>())

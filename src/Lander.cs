@@ -267,7 +267,7 @@ public class Lander : MonoBehaviour
             {
                 rhsThrusterPS[i].Stop();
             }
-            thrusterSFXObj.SetActive(false);
+            thrusterSFXObj.SetActive(lhsThruster);
         }
 
         if (active == true)
@@ -303,9 +303,9 @@ public class Lander : MonoBehaviour
             if (wrecked == false)
             {
                 StartCoroutine(Emergency());
+                wreckedTimer = Time.time + 4;
             }
             wrecked = true;
-            wreckedTimer = Time.time + 4;
         }
     }
 
