@@ -144,15 +144,15 @@ public class CargoBuggy : MonoBehaviour
     }
 
     public void OperateDoor(bool sound) {
-        string tempStr;
+        string newState;
         if (doorState == "open") {
-            tempStr = "close";
+            newState = "close";
         }
         else {
-            tempStr = "open";
+            newState = "open";
         }
 
-        if (tempStr == "open") {
+        if (newState == "open") {
             Debug.Log("open doors");
             doorState = "open";
             

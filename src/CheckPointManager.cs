@@ -12,23 +12,23 @@ public class CheckPointManager : MonoBehaviour
     {
         levelSpecificScr = GameObject.Find("LevelSpecific").GetComponent<LevelSpecific>();
 
-        int num = GameData.checkpointNo;
+        int checkpointNo = GameData.checkpointNo;
 
-        for (int a = 0; a < checkPoint[num].data.Length; a++)
+        for (int a = 0; a < checkPoint[checkpointNo].data.Length; a++)
         {
-            if (checkPoint[num].data[a].tra)
+            if (checkPoint[checkpointNo].data[a].tra)
             {
-                levelSpecificScr.playerObjs[a].transform.position = checkPoint[num].data[a].tra.position;
-                levelSpecificScr.playerObjs[a].transform.rotation = checkPoint[num].data[a].tra.rotation;
+                levelSpecificScr.playerObjs[a].transform.position = checkPoint[checkpointNo].data[a].tra.position;
+                levelSpecificScr.playerObjs[a].transform.rotation = checkPoint[checkpointNo].data[a].tra.rotation;
                 levelSpecificScr.playerObjs[a].SetActive(true);
             }
 
-            if (checkPoint[num].data[a].doorOpen)
+            if (checkPoint[checkpointNo].data[a].doorOpen)
             {
                 levelSpecificScr.playerObjs[a].SendMessage("OperateDoor", false);
             }
 
-            if (checkPoint[num].data[a].footDown)
+            if (checkPoint[checkpointNo].data[a].footDown)
             {
                 levelSpecificScr.playerObjs[a].SendMessage("OperateFoot", false);
             }

@@ -8,7 +8,7 @@ public class DoorController : MonoBehaviour
     private bool sensorActivated = false;
     private float sensorTmr;
     private AudioSource humSfx;
-    private Rigidbody2D doorSpeed;
+    private Rigidbody2D doorRB;
 
     private float dirSpeed = 2.0f;
     private float dirSpeedOld = 2.0f;
@@ -16,7 +16,7 @@ public class DoorController : MonoBehaviour
     void Start()
     {
         humSfx = GetComponent<AudioSource>();
-        doorSpeed = door[0].GetComponent<Rigidbody2D>();
+        doorRB = door[0].GetComponent<Rigidbody2D>();
     }
 
     void FixedUpdate()
@@ -57,13 +57,13 @@ public class DoorController : MonoBehaviour
 
         // if door is moving then play else stop sound
 
-        Vector2 s = doorSpeed.velocity;
+        Vector2 s = doorRB.velocity;
         if ((s.magnitude > 0.1f)&&(humSfx.isPlaying == false))
         {
             humSfx.Play();
         }
 
-        if ((doorSpeed.velocity.magnitude < 0.1f) && (humSfx.isPlaying == true))
+        if ((doorRB.velocity.magnitude < 0.1f) && (humSfx.isPlaying == true))
         {
             humSfx.Stop();
         }
