@@ -126,7 +126,6 @@ public class CargoBuggy : MonoBehaviour
 
         float volume = 0;
         for (int i = 0; i < wheelObj.Length; i++) {
-            JointMotor2D m = wheelJoint[i].motor;
             volume += wheelObj[i].GetComponent<Rigidbody2D>().angularVelocity;
         }
         volume = Mathf.Abs(volume);
