@@ -1,5 +1,5 @@
 /*
- * Flies a two-engine lander. Update turns held keys or on-screen buttons into one firing flag per
+ * Flies a two-engine carrier. Update turns held keys or on-screen buttons into one firing flag per
  * side, burns fuel and runs the cooldowns for the doors and landing gear. FixedUpdate reads those
  * flags to push each side's rigidbody at its engine point and to drive the flame, sound and
  * ground-dust effects. The flags are cleared at the start of every Update, so an engine fires only
